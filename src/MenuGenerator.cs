@@ -1,0 +1,11 @@
+using UnityEngine;
+using Common.Buttons;
+
+/// <summary>
+/// Runs in edit mode as well.
+/// </summary>
+[ExecuteInEditMode]
+public class MenuGenerator : MonoBehaviour
+{
+
+}
