@@ -53,16 +53,15 @@ public class Counter : MonoBehaviour
     {
         int numDiamonds = instance.numDiamonds;
 
-        // Buckets are returned as fixed strings; the 11-18 and 16-24 labels overlap earlier
-        // buckets even though the thresholds do not.
+        // Buckets are returned as fixed strings whose labels follow the thresholds.
         if (numDiamonds <= 6)
             return "00-06";
         else if (numDiamonds <= 12)
             return "07-12";
         else if (numDiamonds <= 18)
-            return "11-18";
+            return "13-18";
         else if (numDiamonds <= 24)
-            return "16-24";
+            return "19-24";
         else if (numDiamonds < 30)
             return "25-29";
         else

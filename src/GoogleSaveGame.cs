@@ -137,9 +137,8 @@ public class GoogleSaveGame : MonoBehaviour
         this.successCallback = successCallback;
         this.errorCallback = errorCallback;
 
-        // Time.time is in seconds but is read as milliseconds, so 90 s of play is recorded as 90
-        // ms. ASCII encoding turns any non-ASCII character into '?'.
-        SaveGame(savedGameMetadata, Encoding.ASCII.GetBytes(data), TimeSpan.FromMilliseconds(Time.time));
+        // The played time is Time.time, in seconds. ASCII turns any non-ASCII character into '?'.
+        SaveGame(savedGameMetadata, Encoding.ASCII.GetBytes(data), TimeSpan.FromSeconds(Time.time));
     }
 
     void SaveGame(ISavedGameMetadata game, byte[] savedData, TimeSpan totalPlaytime)

@@ -33,7 +33,7 @@ public class Log
     [Conditional("UNITY_EDITOR")]
     public static void print()
     {
-        Debug.Log(currentLog);
+        UnityEngine.Debug.Log(currentLog);
         // Alternates between log1 and log2, so the two most recent logs are kept.
         var lastFile = PlayerPrefs.GetInt("LAST_LOG") == 2 ? 1 : 2;
         File.WriteAllText(Application.dataPath + "/Logs/log" + lastFile + ".txt", currentLog);

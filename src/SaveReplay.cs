@@ -47,8 +47,15 @@ public class SaveReplay : MonoBehaviour
         PlayerPrefs.SetString("RECORD_"+Util.CURRENT_MAP, events);
     }
 
+    /// <summary>
+    /// Writes the run recorded so far as the current map's solution, the file that
+    /// Resources.Load("Solutions/mapN") reads.
+    /// </summary>
     private void saveReplayInFile()
     {
+        string path = Application.dataPath + "/Resources/Solutions/map" + Util.CURRENT_MAP + ".txt";
+        System.IO.File.WriteAllText(path, events);
+        Debug.Log("Replay saved in " + path);
     }
 
     public void addEvent(EDirection dir)

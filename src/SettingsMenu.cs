@@ -18,7 +18,7 @@ public class SettingsMenu:MonoBehaviour
 	private string disconnectedText;
 	private string connectingText;
 
-	public Button googlePlayButton;
+	public UnityEngine.UI.Button googlePlayButton;
 	public Text googlePlayButtonText;
 	public Image[] googleButtonCircle;
 	public Sprite[] googleButtonCircleOrangeRedSprite;

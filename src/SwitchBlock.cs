@@ -5,7 +5,7 @@ using UnityEngine;
 //bloco de um botão
 public class SwitchBlock : Tile {
     /// <summary>
-    /// Indexed by colour, from 0 to 2, counted from switchBlockRed; more than three colours would
+    /// Indexed by colour, from 0 to 2, counted from switchBoxRed; more than three colours would
     /// overflow these arrays.
     /// </summary>
     public static List<SwitchBlock>[] blocks = new List<SwitchBlock>[3];
@@ -31,7 +31,7 @@ public class SwitchBlock : Tile {
 
         // Colour index, for example red gives 0 and the next two colours give 1 and 2, so the
         // EMapTile order must keep the three block colours together.
-        connection = (int) type - ((int) EMapTile.switchBlockRed);
+        connection = (int) type - ((int) EMapTile.switchBoxRed);
 
         if (switchBlocksSprites == null) {
             switchBlocksSprites = Resources.LoadAll<Sprite>("Sprites/Elements/Switch/switchBlocks");

@@ -1,0 +1,4 @@
+public class DynamiteBig : Dynamite {
+    protected override string spritePath => "Sprites/Elements/Dynamite/dynamiteBig";
+    protected override bool big => true;
+}

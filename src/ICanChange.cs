@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that re-checks its state when a neighbour changes.
+/// </summary>
+public interface ICanChange
+{
+    void somethingChange();
+}
