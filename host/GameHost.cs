@@ -227,12 +227,17 @@ namespace Host
                 TextMesh mesh = g.GetComponent<TextMesh>();
                 if (text != null && text.text != "") sb.AppendLine("  " + label + ": " + text.text);
                 if (mesh != null && mesh.text != "") sb.AppendLine("  " + label + ": " + mesh.text);
+                if (g.GetComponent<UnityEngine.UI.Slider>() is UnityEngine.UI.Slider slider)
+                    sb.AppendLine("  " + label + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
             }
             IEnumerable<string> buttons = visible.Where(g =>
                     g.GetComponent<UnityEngine.UI.Button>() is UnityEngine.UI.Button b && b.interactable && b.enabled ||
                     g.GetComponent<Common.Buttons.Button>() is Common.Buttons.Button cb && cb.enabled && g.GetComponent<BoxCollider2D>() is BoxCollider2D col && col.enabled)
                 .Select(g => g.name);
             sb.AppendLine("  buttons: " + string.Join(" ", buttons));
+            if (Engine.SceneName == "game" && Camera.main != null)
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  camera: size {0:0.00} at ({1:0.00}, {2:0.00})",
+                    Camera.main.orthographicSize, Camera.main.transform.position.x, Camera.main.transform.position.y));
             if (Engine.SceneName == "game" && Map.map != null)
                 for (int y = Map.map.GetLength(1) - 1; y >= 0; y--)
                 {

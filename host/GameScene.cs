@@ -36,10 +36,10 @@ namespace Host
             canvas.AddComponent<Canvas>();
 
             Controls controls = Ui.add<Controls>("Controls");
-            controls.leftPadTogether = pad("leftPadTogether", canvas.transform, 170, 170);
-            controls.rightPadTogether = pad("rightPadTogether", canvas.transform, 1110, 170);
-            controls.leftPadSeparated = pad("leftPadSeparated", canvas.transform, 170, 360);
-            controls.rightPadSeparated = pad("rightPadSeparated", canvas.transform, 1110, 360);
+            controls.leftPadTogether = pad("leftPadTogether", canvas.transform, 130, 130);
+            controls.rightPadTogether = pad("rightPadTogether", canvas.transform, 1150, 130);
+            controls.leftPadSeparated = pad("leftPadSeparated", canvas.transform, 130, 300);
+            controls.rightPadSeparated = pad("rightPadSeparated", canvas.transform, 1150, 300);
             Ui.add<Common.Buttons.MultiTouchButtonController>("MultiTouchButtonController");
 
             Counter counter = Ui.panel("Counter", canvas.transform, 640, 690).AddComponent<Counter>();
@@ -76,13 +76,13 @@ namespace Host
         /// </summary>
         static Pad pad(string name, Transform parent, float x, float y)
         {
-            GameObject go = Ui.panel(name, parent, x, y, 300, 300);
+            GameObject go = Ui.panel(name, parent, x, y, 180, 180);
             Pad pad = go.AddComponent<Pad>();
             pad.buttons = new Button[4];
             for (int i = 0; i < 4; i++)
             {
-                float dx = i == 0 ? -100 : i == 2 ? 100 : 0, dy = i == 1 ? 100 : i == 3 ? -100 : 0;
-                pad.buttons[i] = Ui.button(name + "_" + directions[i], go.transform, null, null, dx, dy);
+                float dx = i == 0 ? -60 : i == 2 ? 60 : 0, dy = i == 1 ? 60 : i == 3 ? -60 : 0;
+                pad.buttons[i] = Ui.button(name + "_" + directions[i], go.transform, null, null, dx, dy, 60);
             }
             go.SetActive(false);
             return pad;

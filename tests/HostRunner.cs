@@ -13,7 +13,26 @@ public static class HostRunner
 {
     public static string NewPrefsDir() => Directory.CreateTempSubdirectory("prefs").FullName;
 
-    public static string Run(string commands, string prefsDir = null)
+    /// <summary>
+    /// A copy of src/Resources in a folder of its own (for the host's GAME_DATA_DIR), with the given
+    /// maps added as map4, map5, ...; the copy's path is returned.
+    /// </summary>
+    public static string NewDataDir(params string[] extraMaps)
+    {
+        string resources = Path.Combine(UnityEngine.Application.dataPath, "Resources");
+        string data = Directory.CreateTempSubdirectory("data").FullName;
+        foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(data, "Resources", Path.GetRelativePath(resources, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+        for (int i = 0; i < extraMaps.Length; i++)
+            File.WriteAllText(Path.Combine(data, "Resources", "Maps", "map" + (i + 4) + ".txt"), extraMaps[i]);
+        return data;
+    }
+
+    public static string Run(string commands, string prefsDir = null, string dataDir = null)
     {
         ProcessStartInfo info = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
@@ -22,6 +41,7 @@ public static class HostRunner
             RedirectStandardError = true,
         };
         info.Environment["GAME_PREFS_DIR"] = prefsDir ?? NewPrefsDir();
+        if (dataDir != null) info.Environment["GAME_DATA_DIR"] = dataDir;
         using Process p = Process.Start(info);
         var stderr = p.StandardError.ReadToEndAsync();
         p.StandardInput.Write(commands.Replace("\r", ""));

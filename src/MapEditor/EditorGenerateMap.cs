@@ -10,13 +10,13 @@ namespace MapEditor
     public class EditorGenerateMap : MonoBehaviour
     {
         public const int WIDTH = 16;
-        public const int HEIGHT = 10;
+        public const int HEIGHT = 11;
 
         public GameObject[,] map;
 
-        // Start, so that EditorController's Awake has set the instance and data that each cell's
-        // Awake reads.
-        private void Start()
+        // EditorController is added before this, so its Awake has set the instance and data that
+        // each cell's Awake reads.
+        private void Awake()
         {
             map = new GameObject[WIDTH, HEIGHT];
             for (int y = 0; y < HEIGHT; y++)
