@@ -33,14 +33,12 @@ public class DiamondMineSaveGame : MonoBehaviour
 
 	void Start()
 	{
-		if(instance != this) return;
 		notLoggedSince = Time.unscaledTime;
 		if(Data.googlePlayEnabled) googleSaveGame.connect();
 	}
 
 	void Update()
 	{
-		if(instance != this) return;
 		if(!Data.googlePlayEnabled || googleSaveGame.isLogged)
 		{
 			notLoggedSince = Time.unscaledTime;

@@ -103,6 +103,8 @@ namespace UnityEngine
                 destroyNow(g);
             SceneName = name;
             build_(build);
+            // What the new scene destroyed while waking is gone before anything starts.
+            destroyPending();
         }
 
         internal static void requestScene(string name) { pendingScene = name; }
