@@ -17,7 +17,8 @@ public class Enemy2 : Enemy {
     protected override void step() {
         if (playerDirections.Count == 0) {
             stopFollowing();
-            if (Player.instance) {
+            // The player drops its enemyIA on its way out through the door.
+            if (Player.instance && Player.instance.enemyIA) {
                 Player.instance.enemyIA.findEnemies();
             }
         }

@@ -16,7 +16,7 @@ namespace Common
         /// <summary>
         /// The latest pages reported through hack() that run the hack-detected listeners.
         /// </summary>
-        public int[] sequence = { 0, 1, 0, 1, 0 };
+        public int[] sequence;
 
         private readonly Dictionary<string, Action<int>> _wordHacks = new Dictionary<string, Action<int>>();
         private readonly List<Action> _listeners = new List<Action>();
