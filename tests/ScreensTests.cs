@@ -123,7 +123,7 @@ public class ScreensTests
     public void ReplayKeysAndSlowModeSteps()
     {
         string output = HostRunner.Run("type UNLOCK\nkey Return\nclick tile1\nclick hackKeyboardButton\ntype T\nwait 20\n" +
-            "key KeypadPlus\nkey F3\nwait 330\nkey P\nwait 30\nshow\nkey RightArrow 3\nwait 30\nshow\nkey L\nwait 10\n");
+            "key KeypadPlus\nkey F3\nwait 330\nkey P\nwait 30\nshow\nkey RightArrow 3\nwait 30\nshow\n");
 
         Assert.Equal(2, Regex.Matches(output, "Playing: 0R260R260R260R260R260R").Count);
         int[] player = Regex.Matches(output, @"  1[0-9]*5[0-9]*1\n").Select(m => m.Value.IndexOf('5')).ToArray();
