@@ -14,67 +14,46 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material;
-        public int sortingOrder;
         MaterialPropertyBlock block;
 
         public Material sharedMaterial { get => material; set => material = value; }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { block = properties; }
-        public void GetPropertyBlock(MaterialPropertyBlock properties) { if (block != null) properties.copyFrom(block); }
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
     }
 
     public class MaterialPropertyBlock
     {
         Dictionary<string, object> values = new Dictionary<string, object>();
 
-        internal void copyFrom(MaterialPropertyBlock other) { values = new Dictionary<string, object>(other.values); }
         public void SetVector(string name, Vector4 value) { values[name] = value; }
         public Vector4 GetVector(string name) => values.TryGetValue(name, out object v) ? (Vector4)v : new Vector4();
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0;
-        public void SetColor(string name, Color value) { values[name] = value; }
     }
 
     /// <summary>
-    /// Keeps its parameters; triggers stay set until reset.
+    /// Keeps its parameters; a trigger stays set.
     /// </summary>
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) ? (int)v : 0;
-        public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1;
-        public bool loop;
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-
         internal virtual Vector2 worldSize => Vector2.zero;
 
         /// <summary>
@@ -82,8 +61,7 @@ namespace UnityEngine
         /// </summary>
         public bool OverlapPoint(Vector2 point)
         {
-            Vector3 s = transform.lossyScale;
-            Vector2 c = (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y);
+            Vector2 c = transform.position;
             Vector2 half = worldSize / 2;
             return Mathf.Abs(point.x - c.x) <= half.x && Mathf.Abs(point.y - c.y) <= half.y;
         }
@@ -191,10 +169,9 @@ namespace UnityEngine.Networking
     /// </summary>
     public class UnityWebRequest : IDisposable
     {
-        public string url;
         public string error { get; private set; }
 
-        public UnityWebRequest(string url) { this.url = url; }
+        public UnityWebRequest(string url) { }
 
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation();
 

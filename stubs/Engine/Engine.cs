@@ -276,16 +276,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>
-        /// Sends the application-pause message to every behaviour, as a device does when the app
-        /// goes to the background and back.
-        /// </summary>
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToList())
-                if (mb && mb.awoken) callMessage(mb, "OnApplicationPause", paused);
-        }
-
         internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             Coroutine co = new Coroutine { owner = owner, startFrame = Time.frameCount };

@@ -34,7 +34,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static void Destroy(Object o) { if (o) Engine.destroyLater(o); }
-        public static void Destroy(Object o, float t) { if (o) Engine.destroyLater(o); }
         public static void DestroyImmediate(Object o) { if (o) Engine.destroyNow(o); }
 
         public static void DontDestroyOnLoad(Object o)
@@ -52,26 +51,8 @@ namespace UnityEngine
             return original;
         }
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            T obj = Instantiate(original);
-            GameObject go = obj is Component c ? c.gameObject : obj as GameObject;
-            go.transform.SetParent(parent, false);
-            return obj;
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T obj = Instantiate(original);
-            GameObject go = obj is Component c ? c.gameObject : obj as GameObject;
-            go.transform.position = position;
-            return obj;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
-
-        public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c).ToArray();
+        public static T FindObjectOfType<T>() where T : Object =>
+            Engine.objects.Where(g => g && g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => c);
     }
 
     public class GameObject : Object
@@ -83,7 +64,6 @@ namespace UnityEngine
         Transform _transform;
 
         public int layer;
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
 
@@ -173,9 +153,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public static GameObject Find(string name) =>
-            Engine.objects.FirstOrDefault(g => g && g.activeInHierarchy && g.name == name);
     }
 
     public class Component : Object
@@ -183,7 +160,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -213,7 +189,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -221,12 +196,10 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.startCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.stopCoroutines(this);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -247,7 +220,6 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
         public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -302,8 +274,6 @@ namespace UnityEngine
                 foreach (Transform d in c.descendants())
                     yield return d;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     /// <summary>

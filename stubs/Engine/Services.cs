@@ -40,7 +40,6 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
 
         public Touch(int fingerId, Vector2 position) : this() { this.fingerId = fingerId; this.position = position; }
     }
@@ -53,7 +52,7 @@ namespace UnityEngine
     public static class Input
     {
         static HashSet<KeyCode> held = new HashSet<KeyCode>(), previous = new HashSet<KeyCode>();
-        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> down = new HashSet<KeyCode>();
         static Dictionary<string, float> axes = new Dictionary<string, float>();
         static string[] joysticks = new string[0];
         static string typed = "";
@@ -70,14 +69,13 @@ namespace UnityEngine
 
         internal static void reset()
         {
-            held.Clear(); previous.Clear(); down.Clear(); up.Clear(); axes.Clear(); fingers.Clear(); lastFingers.Clear();
+            held.Clear(); previous.Clear(); down.Clear(); axes.Clear(); fingers.Clear(); lastFingers.Clear();
             joysticks = new string[0]; typed = ""; inputString = ""; _touches = new Touch[0];
         }
 
         internal static void beginFrame()
         {
             down = new HashSet<KeyCode>(held.Except(previous));
-            up = new HashSet<KeyCode>(previous.Except(held));
             inputString = typed;
             typed = "";
 
@@ -103,7 +101,6 @@ namespace UnityEngine
             {
                 _mousePosition = _touches[0].position;
                 if (_touches[0].phase == TouchPhase.Began) down.Add(KeyCode.Mouse0);
-                if (_touches[0].phase == TouchPhase.Ended) up.Add(KeyCode.Mouse0);
             }
             previous = new HashSet<KeyCode>(held);
         }
@@ -111,26 +108,19 @@ namespace UnityEngine
         public static string inputString { get; private set; } = "";
         public static bool anyKey => held.Count > 0 || _touches.Any(t => t.phase != TouchPhase.Ended);
         public static bool anyKeyDown => down.Count > 0;
-        public static bool GetKey(KeyCode key) => held.Contains(key) || key == KeyCode.Mouse0 && GetMouseButton(0);
+        public static bool GetKey(KeyCode key) => held.Contains(key) || key == KeyCode.Mouse0 && _touches.Any(t => t.phase != TouchPhase.Ended);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0;
-        public static float GetAxisRaw(string name) => GetAxis(name);
         public static string[] GetJoystickNames() => joysticks;
 
         public static int touchCount => _touches.Length;
         public static Touch[] touches => _touches.ToArray();
-        public static Touch GetTouch(int i) => _touches[i];
         public static Vector3 mousePosition => _mousePosition;
-        public static bool GetMouseButton(int button) => button == 0 && _touches.Any(t => t.phase != TouchPhase.Ended);
-        public static bool GetMouseButtonDown(int button) => button == 0 && down.Contains(KeyCode.Mouse0);
-        public static bool GetMouseButtonUp(int button) => button == 0 && up.Contains(KeyCode.Mouse0);
     }
 
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public static class Screen
@@ -145,8 +135,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
-        public Color backgroundColor;
 
         /// <summary>
         /// The first live camera on an active object.
@@ -220,7 +208,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => sink("Warning: " + message);
         public static void LogError(object message) => sink("Error: " + message);
         public static void LogException(Exception e) => sink("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
 
     /// <summary>
@@ -270,8 +257,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { prefs.Remove(key); Save(); }
-        public static void DeleteAll() { prefs.Clear(); Save(); }
     }
 
     public class TextAsset : Object
@@ -363,17 +348,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         /// <summary>
         /// The scene is swapped in at the end of the frame.
         /// </summary>
         public static void LoadScene(string sceneName) => Engine.requestScene(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Engine.SceneName };
     }
 }
