@@ -7,7 +7,6 @@ using Xunit;
 /// </summary>
 public class ButtonsTests
 {
-    const string FINISH_LEVEL_1 = "click tile1\nwait 30\nkey RightArrow 150\nwait 300\n";
     const string SETTLE = "wait 40\n";
 
     static string repeat(string s, int n) => string.Concat(Enumerable.Repeat(s, n));
@@ -93,8 +92,8 @@ public class ButtonsTests
     [Fact]
     public void NoadsStopsAdsYesadsBringsThemBackAndCbTurnsToTheOtherNetwork()
     {
-        string output = HostRunner.Run("wait 1800\ntype NOADS\nkey Return\n" + FINISH_LEVEL_1 +
-            "type YESADS\nkey Return\ntype CB\nkey Return\nwait 720\n" + FINISH_LEVEL_1 + "wait 1200\n" + FINISH_LEVEL_1);
+        string output = HostRunner.Run("wait 1800\ntype NOADS\nkey Return\n" + HostRunner.FINISH_LEVEL_1 +
+            "type YESADS\nkey Return\ntype CB\nkey Return\nwait 720\n" + HostRunner.FINISH_LEVEL_1 + "wait 1200\n" + HostRunner.FINISH_LEVEL_1);
         string[] runs = output.Split("> click tile1");
 
         Assert.DoesNotContain("showed an interstitial", runs[1]);

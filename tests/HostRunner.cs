@@ -11,6 +11,11 @@ using Xunit;
 /// </summary>
 public static class HostRunner
 {
+    /// <summary>
+    /// Level 1 is one row: the player walks right past four gems to the door, then the menu returns.
+    /// </summary>
+    public const string FINISH_LEVEL_1 = "click tile1\nwait 30\nkey RightArrow 150\nwait 300\n";
+
     public static string NewPrefsDir() => Directory.CreateTempSubdirectory("prefs").FullName;
 
     /// <summary>

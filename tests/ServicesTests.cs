@@ -9,30 +9,24 @@ using Xunit;
 public class ServicesTests
 {
 	const string AD = "showed an interstitial ad";
-	// Level 1 is one row: the player walks right past four gems to the door, then the menu returns.
-	const string FINISH_LEVEL_1 = "click tile1\nwait 30\nkey RightArrow 150\nwait 300\n";
 	const string TURN_GOOGLE_PLAY = "click settingsButton\nclick googlePlayButton\nwait 30\nshow\nclick closeButton\n";
 
 	static int count(string output, string text) => Regex.Matches(output, text).Count;
 
 	[Fact]
-	public void MenuShowsAnAdAfterALevelButNotFirstNorTwiceIn12SecondsNorWithNoads()
+	public void MenuShowsAnAdAfterALevelButNotFirstNorTwiceIn12Seconds()
 	{
 		// 30 s first, so the ad has loaded again by the second finish and only the 12 s rule holds it back.
-		string output = HostRunner.Run("wait 1800\n" + FINISH_LEVEL_1 + FINISH_LEVEL_1 + "wait 720\n" + FINISH_LEVEL_1);
+		string output = HostRunner.Run("wait 1800\n" + HostRunner.FINISH_LEVEL_1 + HostRunner.FINISH_LEVEL_1 + "wait 720\n" + HostRunner.FINISH_LEVEL_1);
 		// Split at each level's start: the first menu load, then the menu after each finish.
 		Assert.Equal(new[] { 0, 1, 0, 1 }, output.Split("> click tile1").Select(p => count(p, AD)));
-
-		output = HostRunner.Run("wait 1800\ntype NOADS\nkey Return\n" + FINISH_LEVEL_1 + "show\n");
-		Assert.Contains("scene: menu", output);
-		Assert.Equal(0, count(output, AD));
 	}
 
 	[Fact]
 	public void GooglePlaySavesGemsAndBringsThemBackOnANewRunThenSignsOut()
 	{
 		string prefs = HostRunner.NewPrefsDir();
-		string output = HostRunner.Run("wait 60\n" + TURN_GOOGLE_PLAY + FINISH_LEVEL_1 + "show\n", prefs);
+		string output = HostRunner.Run("wait 60\n" + TURN_GOOGLE_PLAY + HostRunner.FINISH_LEVEL_1 + "show\n", prefs);
 		Assert.Contains("googlePlayButtonText: CONNECTED", output);
 		Assert.Contains("worldGems: 4 x", output);
 
