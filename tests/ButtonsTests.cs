@@ -11,8 +11,6 @@ public class ButtonsTests
 
     static string repeat(string s, int n) => string.Concat(Enumerable.Repeat(s, n));
 
-    static int number(string output, string pattern) => int.Parse(Regex.Match(output, pattern).Groups[1].Value);
-
     /// <summary>
     /// The map rows of the last `show` in the output.
     /// </summary>
@@ -74,17 +72,20 @@ public class ButtonsTests
     [Fact]
     public void TestPlaysTheLevelsThenResetdataClearsOneMapOrAll()
     {
-        string output = HostRunner.Run("type TEST\nkey Return\nwait 300\nshow\ntype RESETDATA1\nkey Return\nwait 3\nshow\n" +
-            "type RESETDATA\nkey Return\nwait 3\nshow\n");
+        string output = HostRunner.Run("type TEST\nkey Return\nwait 900\nshow\n" +
+            "type RESETDATA109\nkey Return\nwait 3\nshow\ntype RESETDATA\nkey Return\nwait 3\nshow\n");
         string[] shows = output.Split("> show");
 
         Assert.Contains("TEST - lvl 1 COMPLETED 4", shows[0]);
+        Assert.Contains("TEST - lvl 126 COMPLETED 20", shows[0]);
+        Assert.DoesNotContain("Exception", shows[0]);
         Assert.Contains("RunTime", shows[0]);
-        int world = number(shows[1], @"worldGems: (\d+)");
-        Assert.Contains("tile1/gems: 4", shows[1]);
+        // The menu ends on world 7, whose tiles world 6's gems opened.
+        Assert.Contains("worldGems: 360 ", shows[1]);
+        Assert.Contains("buttons: backArrow tile1 ", shows[1]);
         Assert.Contains("tile1/gems: 0", shows[2]);
-        Assert.Equal(world - 4, number(shows[2], @"worldGems: (\d+)"));
-        Assert.Matches(@"tile2/gems: [1-9]", shows[2]);
+        Assert.Contains("worldGems: 340 ", shows[2]);
+        Assert.Contains("tile2/gems: 20", shows[2]);
         Assert.Contains("worldGems: 0 ", shows[3]);
         Assert.Contains("tile2/gems: 0", shows[3]);
     }
