@@ -16,7 +16,17 @@ public static class HostRunner
     /// </summary>
     public const string FINISH_LEVEL_1 = "click tile1\nwait 30\nkey RightArrow 150\nwait 300\n";
 
-    public static string NewPrefsDir() => Directory.CreateTempSubdirectory("prefs").FullName;
+    public static string NewPrefsDir() => temporary("prefs");
+
+    /// <summary>
+    /// A new temporary folder, deleted when the test run ends.
+    /// </summary>
+    static string temporary(string prefix)
+    {
+        string dir = Directory.CreateTempSubdirectory(prefix).FullName;
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(dir, true);
+        return dir;
+    }
 
     /// <summary>
     /// A copy of src/Resources in a folder of its own (for the host's GAME_DATA_DIR), with the given
@@ -25,7 +35,7 @@ public static class HostRunner
     public static string NewDataDir(params string[] extraMaps)
     {
         string resources = Path.Combine(UnityEngine.Application.dataPath, "Resources");
-        string data = Directory.CreateTempSubdirectory("data").FullName;
+        string data = temporary("data");
         foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
         {
             string copy = Path.Combine(data, "Resources", Path.GetRelativePath(resources, file));

@@ -33,7 +33,8 @@ public class ScreensTests
     [Fact]
     public void SettingsSetTheDeviceVolumeFollowItAndOpenKeysAndPrivacy()
     {
-        string output = HostRunner.Run("click settingsButton\nslider volumeSlider 0.6\nclick closeButton\nvolume 9\n" +
+        // A settings menu opened anew reads the device's volume, so its first 0.60 is the slider's.
+        string output = HostRunner.Run("click settingsButton\nslider volumeSlider 0.6\nclick closeButton\n" +
             "click settingsButton\nwait 2\nshow\nvolume 3\nwait 70\nshow\nclick privacyButton\nclick keyboardButton\nshow\n");
 
         Assert.Equal(new[] { "0.60", "0.20", "0.20" }, Regex.Matches(output, "volumeSlider: (.*)").Select(m => m.Groups[1].Value));
@@ -85,6 +86,19 @@ public class ScreensTests
     }
 
     [Fact]
+    public void GemsTheDoorAPushAndADeathPlayTheirSounds()
+    {
+        string output = HostRunner.Run(HostRunner.FINISH_LEVEL_1 +
+            "click tile6\nkey RightArrow 20\nwait 30\nclick backButton\nwait 2\nclick tile5\nkey RightArrow 1\nwait 60\n", null, data);
+        string[] levels = output.Split("> click tile");
+
+        Assert.Equal(4, Regex.Matches(levels[1], "Sound played: diamond 1\n").Count);
+        Assert.Contains("Sound played: door 1\n", levels[1]);
+        Assert.Contains("Sound played: drag 1\n", levels[2]);
+        Assert.Contains("Sound played: playerDead 1\n", levels[3]);
+    }
+
+    [Fact]
     public void ExitMenuCancelsAndExits()
     {
         string output = HostRunner.Run("key Escape\nwait 1\nshow\nclick cancelButton\nwait 1\nshow\nkey Escape\nwait 1\nclick exitButton\nshow\n");
@@ -123,10 +137,12 @@ public class ScreensTests
     public void ReplayKeysAndSlowModeSteps()
     {
         string output = HostRunner.Run("type UNLOCK\nkey Return\nclick tile1\nclick hackKeyboardButton\ntype T\nwait 20\n" +
-            "key KeypadPlus\nkey F3\nwait 330\nkey P\nwait 30\nshow\nkey RightArrow 3\nwait 30\nshow\n");
+            "key KeypadPlus\nwait 25\nshow\nkey F3\nwait 260\nkey P\nwait 30\nshow\nkey RightArrow 3\nwait 30\nshow\n");
 
         Assert.Equal(2, Regex.Matches(output, "Playing: 0R260R260R260R260R260R").Count);
+        // At double speed the replay is past the four gems; at normal speed it would be on the third.
+        Assert.Contains("  100000561\n", output.Substring(0, output.IndexOf("> key F3")));
         int[] player = Regex.Matches(output, @"  1[0-9]*5[0-9]*1\n").Select(m => m.Value.IndexOf('5')).ToArray();
-        Assert.Equal(player[0] + 1, player[1]);
+        Assert.Equal(player[1] + 1, player[2]);
     }
 }

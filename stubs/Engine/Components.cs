@@ -1,13 +1,12 @@
-// Stand-in for the Unity engine: renderers, animators, sounds, colliders and texts hold their values
-// and draw or play nothing; the device (media volume, on-screen keyboard), the social platform and
-// web requests are plain stand-ins that touch no device and no network.
+// Stand-in for the Unity engine: renderers, animators, colliders and texts hold their values and
+// draw nothing; a sound played prints a line; the device (media volume, on-screen keyboard), the
+// social platform and web requests are plain stand-ins that touch no device and no network.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
     public class Renderer : Component
@@ -49,7 +48,11 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
+        /// <summary>
+        /// Nothing is played: one line names the clip and the volume.
+        /// </summary>
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1) =>
+            Debug.Log("Sound played: " + clip?.name + " " + volumeScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public class Collider2D : Behaviour
@@ -167,14 +170,12 @@ namespace UnityEngine.Networking
     /// <summary>
     /// Completes on the next frame without touching the network, with no error.
     /// </summary>
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public string error { get; private set; }
 
         public UnityWebRequest(string url) { }
 
         public UnityWebRequestAsyncOperation SendWebRequest() => new UnityWebRequestAsyncOperation();
-
-        public void Dispose() { }
     }
 }

@@ -75,16 +75,21 @@ namespace UnityEngine
         public static GameObject CreatePrefab(string name, Action<GameObject> build) => new GameObject(name, build);
 
         /// <summary>
-        /// Clears every object, the time and the input; PlayerPrefs move to prefsDir, a fresh temporary
-        /// folder when none is given. Registered scenes and prefabs stay.
+        /// Clears every object, the time and the input; PlayerPrefs move to a fresh temporary folder,
+        /// the previous one is deleted, and the last goes when the process ends. Registered scenes
+        /// and prefabs stay.
         /// </summary>
-        public static void Reset(string prefsDir = null)
+        static string tempPrefsDir;
+
+        public static void Reset()
         {
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); deferred.Clear();
             pendingScene = null; SceneName = null; QuitRequested = false; buildDepth = 0;
             Time.reset();
             Input.reset();
-            Application.persistentDataPath = prefsDir ?? System.IO.Directory.CreateTempSubdirectory("prefs").FullName;
+            if (tempPrefsDir != null) System.IO.Directory.Delete(tempPrefsDir, true);
+            else AppDomain.CurrentDomain.ProcessExit += (s, e) => System.IO.Directory.Delete(tempPrefsDir, true);
+            Application.persistentDataPath = tempPrefsDir = System.IO.Directory.CreateTempSubdirectory("prefs").FullName;
             PlayerPrefs.reload();
         }
 

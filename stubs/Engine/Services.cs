@@ -38,7 +38,6 @@ namespace UnityEngine
     {
         public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
 
         public Touch(int fingerId, Vector2 position) : this() { this.fingerId = fingerId; this.position = position; }
@@ -85,8 +84,7 @@ namespace UnityEngine
                 Touch t = f;
                 if (lastFingers.TryGetValue(f.fingerId, out Vector2 last))
                 {
-                    t.deltaPosition = f.position - last;
-                    t.phase = t.deltaPosition == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+                    t.phase = f.position == last ? TouchPhase.Stationary : TouchPhase.Moved;
                 }
                 else
                     t.phase = TouchPhase.Began;
@@ -156,7 +154,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { English, Spanish, Basque, Catalan, Unknown }
+    public enum SystemLanguage { English, Spanish, Basque, Catalan }
 
     public static class Application
     {
@@ -241,14 +239,13 @@ namespace UnityEngine
             }
         }
 
-        public static void Save()
+        static void set(string key, object value)
         {
+            prefs[key] = value;
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllLines(file, prefs.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" +
                 Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
-
-        static void set(string key, object value) { prefs[key] = value; Save(); }
 
         public static void SetInt(string key, int value) => set(key, value);
         public static void SetFloat(string key, float value) => set(key, value);
@@ -264,18 +261,12 @@ namespace UnityEngine
         public string text { get; internal set; }
     }
 
-    public class Texture : Object { }
-
     public class Sprite : Object
     {
         public Bounds bounds { get; internal set; } = new Bounds(Vector3.zero, Vector3.one);
     }
 
-    public class Material : Object
-    {
-        public Material() { }
-        public Material(Material source) { name = source.name; }
-    }
+    public class Material : Object { }
 
     public class RuntimeAnimatorController : Object { }
 
@@ -293,7 +284,6 @@ namespace UnityEngine
         {
             {typeof(TextAsset), new[] {".txt", ".json", ".bytes"}},
             {typeof(Sprite), new[] {".png"}},
-            {typeof(Texture), new[] {".png"}},
             {typeof(AudioClip), new[] {".wav"}},
             {typeof(Material), new[] {".mat"}},
             {typeof(RuntimeAnimatorController), new[] {".controller"}},

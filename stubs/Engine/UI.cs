@@ -68,8 +68,6 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
 
-        public float minValue = 0;
-        public float maxValue = 1;
         public SliderEvent onValueChanged = new SliderEvent();
         float _value;
 
@@ -81,7 +79,7 @@ namespace UnityEngine.UI
             get => _value;
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
+                float v = Mathf.Clamp(value, 0, 1);
                 if (v == _value) return;
                 _value = v;
                 onValueChanged.Invoke(v);

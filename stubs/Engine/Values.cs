@@ -103,8 +103,6 @@ namespace UnityEngine
     public struct Rect
     {
         public float x, y, width, height;
-
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 
     public struct Bounds
@@ -142,9 +140,8 @@ namespace UnityEngine
         public static void InitState(int seed) { random = new System.Random(seed); }
 
         /// <summary>
-        /// The maximum is excluded for ints and included for floats.
+        /// The maximum is excluded.
         /// </summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 }
