@@ -235,6 +235,8 @@ namespace Host
                     g.GetComponent<Common.Buttons.Button>() is Common.Buttons.Button cb && cb.enabled && g.GetComponent<BoxCollider2D>() is BoxCollider2D col && col.enabled)
                 .Select(g => g.name);
             sb.AppendLine("  buttons: " + string.Join(" ", buttons));
+            foreach (GenericScrollIndicator dots in visible.Select(g => g.GetComponent<GenericScrollIndicator>()).Where(i => i != null))
+                sb.AppendLine("  " + dots.name + ": " + string.Join(" ", dots.indicators.Where(o => o.GetComponent<SpriteRenderer>().color == dots.selectedColor).Select(o => o.name)) + " highlighted");
             if (Engine.SceneName == "game" && Camera.main != null)
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  camera: size {0:0.00} at ({1:0.00}, {2:0.00})",
                     Camera.main.orthographicSize, Camera.main.transform.position.x, Camera.main.transform.position.y));

@@ -20,6 +20,10 @@ namespace Host
         public static void Build()
         {
             Ui.add<Camera>("Main Camera", null, 0, 0).orthographicSize = 5;
+            Ui.add<ImmersiveMode>("ImmersiveMode");
+            GameObject background = Ui.obj("background");
+            background.AddComponent<SpriteRenderer>().sprite = Ui.sprite("Sprites/Menu/background");
+            background.AddComponent<BackgroundAdjustWidth>();
 
             Ui.add<GeneralProperties>("GeneralProperties").platform = GeneralProperties.EPlatform.googlePlay;
             Ui.add<AdsManager>("AdsManager");
@@ -61,6 +65,20 @@ namespace Host
             EditorButton editorButton = Ui.add<EditorButton>("EditorButton");
             Ui.button("editorButton", null, editorButton.openEditor, "Editor", 1180, 660);
             Ui.button("settingsButton", null, controller.settingsButton, "Settings", 100, 660);
+
+            // A dot for each world under the pages; a tap on one scrolls to its world.
+            GenericScrollIndicator indicator = Ui.add<GenericScrollIndicator>("pageDots", null, 0, -4.4f);
+            indicator.genericScroll = scroll;
+            indicator.normalColor = Color.grey;
+            indicator.selectedColor = Color.white;
+            indicator.indicators = new GameObject[MenuController.NUM_PAGES];
+            for (int i = 0; i < indicator.indicators.Length; i++)
+            {
+                GameObject dot = Ui.obj("dot" + (i + 1), indicator.transform, i - 3, 0);
+                dot.AddComponent<SpriteRenderer>();
+                Ui.tapTarget(dot, scrollObj, "indicatorTouch", i);
+                indicator.indicators[i] = dot;
+            }
         }
 
         static MenuPage buildPage(Transform parent, GameObject controllerObj)

@@ -57,6 +57,21 @@ public class ButtonsTests
         Assert.Equal(lastMap(shows[1]), lastMap(shows[3]));
     }
 
+    [Fact]
+    public void PageDotFollowsArrowsSwipesAndTapsAndATapScrollsToItsWorld()
+    {
+        string output = HostRunner.Run("show\nclick nextArrow\n" + SETTLE + "show\nswipe -700\n" + SETTLE + "show\n" +
+            "click dot6\nwait 100\nshow\nclick backArrow\n" + SETTLE + "show\n");
+        string[] shows = output.Split("> show");
+
+        Assert.Contains("pageDots: dot1 highlighted", shows[1]);
+        Assert.Contains("pageDots: dot2 highlighted", shows[2]);
+        Assert.Contains("pageDots: dot3 highlighted", shows[3]);
+        Assert.Contains("pageDots: dot6 highlighted", shows[4]);
+        Assert.Contains("tile1/level: 91\n", shows[4]);
+        Assert.Contains("pageDots: dot5 highlighted", shows[5]);
+    }
+
     [Theory]
     [InlineData("type unlock\nkey Return\n")]
     // The arrows report pages 1 0 1 0 1 0, whose last five are the menu's sequence 0 1 0 1 0.
