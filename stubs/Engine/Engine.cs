@@ -74,13 +74,13 @@ namespace UnityEngine
 
         public static GameObject CreatePrefab(string name, Action<GameObject> build) => new GameObject(name, build);
 
+        static string tempPrefsDir;
+
         /// <summary>
         /// Clears every object, the time and the input; PlayerPrefs move to a fresh temporary folder,
         /// the previous one is deleted, and the last goes when the process ends. Registered scenes
         /// and prefabs stay.
         /// </summary>
-        static string tempPrefsDir;
-
         public static void Reset()
         {
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear(); deferred.Clear();
