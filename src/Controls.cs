@@ -104,9 +104,9 @@ public class Controls : MonoBehaviour
 
     void Update()
     {
-        // In the together layout, three seconds after the last release both pads are shown again
-        // and the single-pad mode ends.
-        if (Time.time > _lastButtonTouchTime + 3 && Data.controlType == 0)
+        // Three seconds after the last release or key press both pads are shown again and the
+        // single-pad mode ends.
+        if (Time.time > _lastButtonTouchTime + 3)
         {
             rightPad.gameObject.SetActive(true);
             leftPad.gameObject.SetActive(true);
@@ -210,7 +210,7 @@ public class Controls : MonoBehaviour
     private void buttonUp(Common.EDirection dir)
     {
         // A release with nothing pressed is ignored so buttonsDown does not go negative.
-        if (idle)
+        if (buttonsDown <= 0)
         {
             return;
         }

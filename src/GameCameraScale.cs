@@ -16,8 +16,8 @@ public class GameCameraScale : MonoBehaviour {
     void Awake () {
         // Zoom limits are square roots of 30 and 140 scaled by height/width, so they depend on the
         // screen aspect.
-        cameraScaleMinZoom = Mathf.Sqrt(CAMERA_SCALE_MIN_ZOOM * Screen.height / Screen.width);
-        cameraScaleMaxZoom = Mathf.Sqrt(CAMERA_SCALE_MAX_ZOOM * Screen.height / Screen.width);
+        cameraScaleMinZoom = Mathf.Sqrt((float)CAMERA_SCALE_MIN_ZOOM * Screen.height / Screen.width);
+        cameraScaleMaxZoom = Mathf.Sqrt((float)CAMERA_SCALE_MAX_ZOOM * Screen.height / Screen.width);
 
         rotationControls = GetComponent<RotationControls>();
 

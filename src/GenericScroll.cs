@@ -109,6 +109,7 @@ public class GenericScroll : MonoBehaviour {
 		_touchId = Input.touches[0].fingerId;
 
 		_firstTouch = _touchPosition;
+		_totalMovement = Vector2.zero;
 		_timeStartMoving = Time.time;
 		_state = EScrollState.eMoving;
 		_startPosition = _scrollPosition;

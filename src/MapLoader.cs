@@ -255,9 +255,8 @@ public class MapLoader : MonoBehaviour
                         {
                             if (hasPlayer)
                             {
-                                // A second player character ends loadMap at this point. Later
-                                // pieces, the teleport links and the door check are not processed.
-                                return;
+                                // A second player character is skipped; the cell stays empty.
+                                continue;
                             }
                             else
                                 hasPlayer = true;

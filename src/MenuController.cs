@@ -96,12 +96,12 @@ public class MenuController : MonoBehaviour
     {
         width = Screen.width;
 
-        var screenWidth = Camera.main.orthographicSize * Screen.width / Screen.height * 2;
+        screenWidth = Camera.main.orthographicSize * Screen.width / Screen.height * 2;
 
         for (var i = 0; i < pages.Length; i++)
         {
             var pos = Vector3.zero;
-            pos.x = i * screenWidth;
+            pos.x = pages[i].numPage * screenWidth;
             pages[i].transform.localPosition = pos;
         }
 

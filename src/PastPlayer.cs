@@ -99,10 +99,9 @@ public class PastPlayer:PlayerBase
         char c=replay[recordPos++];
         if(Util.isNumber(c))
         {
-            // Reads a multi-digit wait, so "125" gives a delay of 125. The loop indexes past the
-            // end if the string ends in a digit.
+            // Reads a multi-digit wait, so "125" gives a delay of 125.
             orderDelay=int.Parse(c.ToString());
-            while(Util.isNumber(replay[recordPos]))
+            while(recordPos<replay.Length && Util.isNumber(replay[recordPos]))
             {
                 orderDelay=orderDelay*10+int.Parse(replay[recordPos].ToString());
                 recordPos++;
@@ -113,7 +112,7 @@ public class PastPlayer:PlayerBase
         {
             // One 'W' waits 360; each extra 'W' adds 100. For example, "WWW" gives 560.
             orderDelay=360;
-            while(replay[recordPos]=='W')
+            while(recordPos<replay.Length && replay[recordPos]=='W')
             {
                 orderDelay+=100;
                 recordPos++;

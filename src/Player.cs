@@ -108,7 +108,7 @@ public class Player:PlayerBase
     {
         // The ghost can kill the player during the door animation. In that case the level is not
         // completed.
-        if(instance._isDead)return;
+        if(_isDead)return;
         if(PastPlayer.instance)
         {
             // While the ghost is still replaying, time is sped up by 0.05 each step, up to 8x,

@@ -57,7 +57,7 @@ public class PlayerEnemyIA : MonoBehaviour
 
 
 		// Each search adds 129 to initNum, so stamps from this search run from initNum to initNum
-		// + 8. A cell counts as reached when num minus its stamp is under 128.
+		// + 8. A cell counts as reached when its stamp is from this search.
 		initNum += 129;
 		int num = initNum;
 		nextPointsToExpand = new List<Point>();
@@ -81,7 +81,7 @@ public class PlayerEnemyIA : MonoBehaviour
 	{
 		// num - initNum is the step count from the start cell, so cells are stamped at most 8
 		// steps out.
-		if(num - logicMap[x, y] < 128 || num - initNum >= MAX_SEARCH) return;
+		if(logicMap[x, y] >= initNum || num - initNum >= MAX_SEARCH) return;
 
 		Tile tile = selfElement.tile;
 

@@ -193,7 +193,7 @@ public class ReplayMode : MonoBehaviour
         if (action.isNumber())
         {
             orderDelay = int.Parse(action.ToString());
-            while (recordString[recordPos].isNumber())
+            while (recordPos < recordString.Length && recordString[recordPos].isNumber())
             {
                 orderDelay = orderDelay*10 + int.Parse(recordString[recordPos].ToString());
                 recordPos++;
@@ -205,7 +205,7 @@ public class ReplayMode : MonoBehaviour
         {
             // One 'W' waits 360 units and each further 'W' adds 100, so "WWW" waits 560.
             orderDelay = 360;
-            while (recordString[recordPos] == 'W')
+            while (recordPos < recordString.Length && recordString[recordPos] == 'W')
             {
                 orderDelay += 100;
                 recordPos++;

@@ -41,7 +41,7 @@ public class RotationControls : MonoBehaviour
     void Update()
     {
         numTouches = Input.touchCount;
-        if (numTouches != 2 || !playerControl.idle)
+        if (numTouches != 2 || !playerControl || !playerControl.idle)
         {
             _scaling = false;
             return;

@@ -33,11 +33,13 @@ public class TileBorder : MonoBehaviour {
     }
 
     void Update() {
-        // The animation takes about 0.26 s to go from 0 to 1.
+        // The animation takes about 0.26 s to go from 0 to 1; the frame that reaches _to is its
+        // last.
         _time += Time.deltaTime / 0.26F;
 
         if (_time > _to) {
             _time = _to;
+            enabled = false;
         }
 
         Vector4 varyingValues = block.GetVector("_Sides");

@@ -14,6 +14,7 @@ public class TimeMachine : Tile {
     static string replayLeftInReplayMode;
 
     bool isUsed;
+    string replayLeft;
     GameObject pastPlayer;
 
     void Awake() {
@@ -28,6 +29,8 @@ public class TimeMachine : Tile {
             // The flag is cleared here, so only the machine woken first after a restart takes it
             // as the restored one and is shown switched off.
             returningInTime = false;
+            // Kept here, since a machine woken later drops the static one.
+            replayLeft = replayLeftInReplayMode;
             // Deferred so the player and map exist before the player is moved.
             EventManager.instance.addEvent(0, initWithBackFuture);
         } else {
@@ -113,8 +116,8 @@ public class TimeMachine : Tile {
         // Adds the earlier run to the new save replay, so later jumps keep the full history.
         ModeManager.instance.saveReplay.addEvents(replay);
 
-        if (!String.IsNullOrEmpty(replayLeftInReplayMode)) {
-            ModeManager.instance.enableReplayMode(replayLeftInReplayMode);
+        if (!String.IsNullOrEmpty(replayLeft)) {
+            ModeManager.instance.enableReplayMode(replayLeft);
         }
     }
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -70,6 +71,22 @@ public class ButtonsTests
         Assert.Contains("pageDots: dot6 highlighted", shows[4]);
         Assert.Contains("tile1/level: 91\n", shows[4]);
         Assert.Contains("pageDots: dot5 highlighted", shows[5]);
+    }
+
+    [Fact]
+    public void AfterAResizeTheMenuStillShowsItsWorld()
+    {
+        Engine.Reset();
+        Host.GameHost.Setup();
+        Engine.LoadScene("menu");
+        foreach (string line in ("click nextArrow\n" + SETTLE + "click nextArrow\n" + SETTLE).Split('\n'))
+            Host.GameHost.Execute(line);
+        Screen.width = 1000;
+        Host.GameHost.frames(40);
+        string shown = Host.GameHost.Show();
+        Screen.width = 1280;
+
+        Assert.Contains("tile1/level: 37\n", shown);
     }
 
     [Theory]

@@ -159,7 +159,10 @@ public class PiecesTests
         play("1151111",
              "1101111",
              "000000F");
-        frames(90);
+        // The first search already finds it, before its first step.
+        frames(5);
+        Assert.True(Assert.IsType<Enemy2>(at(6, 1)).following);
+        frames(85);
         Enemy2 enemy = Assert.IsType<Enemy2>(at(3, 2));
         Assert.True(enemy.following);
         Assert.Same(enemy, Player.instance.enemyIA.enemyFollowingPlayer);

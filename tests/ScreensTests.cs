@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -8,8 +9,16 @@ using Xunit;
 public class ScreensTests
 {
     // map4: a time machine between the player and the door; map5: an enemy beside the player;
-    // map6: dynamite beside the player and a rock beyond it; map7: a long corridor.
-    static readonly string data = HostRunner.NewDataDir("07015000T06", "020157", "0901005940000", "5001" + "5" + new string('0', 48) + "6");
+    // map6: dynamite beside the player and a rock beyond it; map7: a long corridor; map8: two time
+    // machines, the second past the door.
+    static readonly string data = HostRunner.NewDataDir("07015000T06", "020157", "0901005940000", "5001" + "5" + new string('0', 48) + "6", "08015000T06T");
+
+    static ScreensTests()
+    {
+        // Stored solutions: map7's ends with a wait; map8's takes the first machine on its fourth move.
+        File.WriteAllText(Path.Combine(data, "Resources", "Solutions", "map7.txt"), "0R100");
+        File.WriteAllText(Path.Combine(data, "Resources", "Solutions", "map8.txt"), "0R260R260R260R260R260R");
+    }
 
     static string last(string output, string label) =>
         Regex.Matches(output, "  " + Regex.Escape(label) + ": (.*)").Last().Groups[1].Value;
@@ -48,13 +57,15 @@ public class ScreensTests
         string prefs = HostRunner.NewPrefsDir();
         string output = HostRunner.Run("click tile1\nclick pauseButton\nclick settingsButton\nslider zoomSlider 1\nwait 2\n" +
             "click controlTypeButton\nclick closeButton\nwait 2\nshow\n", prefs);
-        string again = HostRunner.Run("click tile1\nwait 2\nshow\n", prefs);
+        string again = HostRunner.Run("click tile1\nwait 2\nshow\nkey RightArrow 20\nwait 200\nshow\n", prefs);
 
         Assert.Contains("camera: size 4.11", output);
         Assert.Contains("camera: size 4.11", again);
         Assert.Contains("leftPadSeparated_right", output);
         Assert.DoesNotContain("leftPadTogether_right", output);
         Assert.Contains("pauseButtonBigText: PAUSE", output.Substring(output.LastIndexOf("> show")));
+        // Keys hide the pads, and three seconds later they are back.
+        Assert.Contains("leftPadSeparated_right", again.Substring(again.LastIndexOf("> show")));
     }
 
     [Fact]
@@ -127,10 +138,14 @@ public class ScreensTests
     {
         string output = HostRunner.Run("click tile4\nkey RightArrow 50\nwait 30\nshow\nkey RightArrow 40\nwait 400\nshow\n", null, data);
         string blocked = HostRunner.Run("click tile4\nkey RightArrow 50\nwait 30\nkey LeftArrow 10\nwait 900\nshow\n", null, data);
+        string replayed = HostRunner.Run("type UNLOCK\nkey Return\nclick tile8\nclick hackKeyboardButton\ntype T\nwait 900\nshow\n", null, data);
 
         Assert.Contains("10P005061", output);
         Assert.Contains("scene: menu", output.Substring(output.LastIndexOf("> show")));
         Assert.Contains("restartButtonText: Restart", blocked);
+        // A jump in a replay goes on with the rest of the replay, though a second machine woke after.
+        Assert.Contains("Playing: 260R260R\n", replayed);
+        Assert.Contains("scene: menu", replayed.Substring(replayed.LastIndexOf("> show")));
     }
 
     [Fact]
@@ -144,5 +159,9 @@ public class ScreensTests
         Assert.Contains("  100000561\n", output.Substring(0, output.IndexOf("> key F3")));
         int[] player = Regex.Matches(output, @"  1[0-9]*5[0-9]*1\n").Select(m => m.Value.IndexOf('5')).ToArray();
         Assert.Equal(player[1] + 1, player[2]);
+
+        string endsWaiting = HostRunner.Run("type UNLOCK\nkey Return\nclick tile7\nclick hackKeyboardButton\ntype T\nwait 30\n", null, data);
+        Assert.Contains("Playing: 0R100", endsWaiting);
+        Assert.DoesNotContain("Exception", endsWaiting);
     }
 }

@@ -127,13 +127,13 @@ namespace MapEditor
                 .paintPaletteActive)
             {
                 // Relational operators bind before ==, so this checks whether (tile is a plain
-                // switch) equals (selected type is SWITCH_BLUE or lower). When both types are
-                // switch-range and these agree, the tile cycles its colour. Otherwise the selected
-                // type is painted over it.
+                // switch) equals (selected type is a plain switch). When both are switches or both
+                // are switch boxes, the tile cycles its colour. Otherwise the selected type is
+                // painted over it.
                 if (isSwitch(type)
                     && isSwitch(PaintPalette.typeSelected)
                     && type <= SWITCH_YELLOW
-                        == (PaintPalette.typeSelected <= SWITCH_BLUE))
+                        == (PaintPalette.typeSelected <= SWITCH_YELLOW))
                 {
                     // pressing fires repeatedly while held, so comparing with pressCount limits
                     // cycling to one step per press.
