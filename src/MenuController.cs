@@ -69,7 +69,6 @@ public class MenuController : MonoBehaviour
             AdsManager.showInterstitial();
         }
 
-        screenWidth = Camera.main.orthographicSize * Screen.width / Screen.height * 2;
         initStartPages();
     }
 
