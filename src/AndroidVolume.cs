@@ -37,14 +37,14 @@ public class AndroidVolume : MonoBehaviour
         }
 
         // For example, a device volume of 9 gives 0.6.
-        _volume = _androidVolume / 15f;
+        _volume = _androidVolume / (float)MAX_VOLUME;
         return _volume;
     }
 
     public void setVolume(float volume)
     {
         // 0.5 becomes 8, because RoundToInt rounds 7.5 to the nearest even number.
-        _androidVolume = Mathf.RoundToInt(volume * 15);
+        _androidVolume = Mathf.RoundToInt(volume * MAX_VOLUME);
         
         AndroidJavaClass volumeManager = new AndroidJavaClass("velvivelgames.VolumeManager");
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

@@ -60,9 +60,9 @@ public class Controls : MonoBehaviour
             // keyboard keys.
             if ((int)Data.keyControls[i] < 600)  //Keyboard
             {
-                // Slots 0-2 map to direction 0, 3-5 to 2, 6-8 to 1 and 9-11 to 3, so each
+                // Slots 0-2 map to left, 3-5 to right, 6-8 to up and 9-11 to down, so each
                 // direction has three bindable slots.
-                Common.EDirection direction = (Common.EDirection)(i < 6 ? (i < 3 ? 0 : 2) : (i < 9 ? 1 : 3));
+                Common.EDirection direction = i < 6 ? (i < 3 ? Common.EDirection.left : Common.EDirection.right) : (i < 9 ? Common.EDirection.up : Common.EDirection.down);
                 dicMovementKeycodes.Add(Data.keyControls[i], direction);
             }
             else if (joysticConected)    //Joystick
@@ -84,7 +84,7 @@ public class Controls : MonoBehaviour
                     axisCode -= 600;
                     axis = "Axis" + axisCode;
                 }
-                Common.EDirection direction = (Common.EDirection)(i < 6 ? (i < 3 ? 0 : 2) : (i < 9 ? 1 : 3));
+                Common.EDirection direction = i < 6 ? (i < 3 ? Common.EDirection.left : Common.EDirection.right) : (i < 9 ? Common.EDirection.up : Common.EDirection.down);
                 dicMovementAxis.Add(axis, direction);
             }
         }

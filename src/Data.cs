@@ -211,9 +211,9 @@ public class Data {
 	}
 
 	public static void loadControlKeys() {
-		// 21 slots, matching KeysMenuController.NUM_BUTTONS; the arrays must stay the same size.
-		keyControls = new KeyCode[21];
-		for (int i = 0; i < 21; i++) {
+		// One slot per KeysMenuController button; the arrays must stay the same size.
+		keyControls = new KeyCode[KeysMenuController.NUM_BUTTONS];
+		for (int i = 0; i < KeysMenuController.NUM_BUTTONS; i++) {
 			keyControls[i] = (KeyCode) PlayerPrefs.GetInt("CONTROLKEY" + i);
 		}
 	}

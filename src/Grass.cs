@@ -33,9 +33,9 @@ public class Grass : ElementInterface {
     private void startMove(EDirection direction, PlayerBase player) {
         player.set20msInvulnerableToEnemiesBeforeMove();
         tileBorder.animateBorder(Data.oppositeDirecction[direction]);
-        // Destruction waits 260 time units in the event queue so the border animation can play
+        // Destruction waits one player step in the event queue so the border animation can play
         // first.
-        EventManager.instance.addEvent(260, grassDestroy);
+        EventManager.instance.addEvent(Util.PLAYER_SPEED, grassDestroy);
         Sounds.playSound(Sounds.ESound.grass, 0.3f);
     }
     public void grassDestroy() {

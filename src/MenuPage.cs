@@ -48,11 +48,12 @@ public class MenuPage : MonoBehaviour
 		var menuElementWidth = screenWidth/7;
 		var startPosX = -screenWidth/2+menuElementWidth;
 
-		for (var i=0; i<18; i++)
+		for (var i=0; i<WIDTH*HEIGHT; i++)
 		{
-			// Tile i goes to row i/6 and column i%6; tile 7, for example, sits in row 1, column 1.
-			var posY = i/6;
-			var posX = i-posY*6;
+			// Tile i goes to row i/WIDTH and column i%WIDTH; tile 7, for example, sits in row 1,
+			// column 1.
+			var posY = i/WIDTH;
+			var posX = i-posY*WIDTH;
 
 			var pos = Vector3.zero;
 			pos.x = startPosX + menuElementWidth * posX;

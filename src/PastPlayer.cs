@@ -59,7 +59,7 @@ public class PastPlayer:PlayerBase
 
         if(Util.isGroup(elementInterface.group,EElementGroup.playerCatchIt))
         {
-            if((arg&1)>0)elementInterface.playerCatchIt(this);
+            if((arg&Data.FLAG_DROPING)>0)elementInterface.playerCatchIt(this);
             return false;
         }
         if(Util.isGroup(elementInterface.group,EElementGroup.enemy))
@@ -76,7 +76,7 @@ public class PastPlayer:PlayerBase
         }
         if(direction==EDirection.down && Util.isGroup(elementInterface.group,EElementGroup.crush))
         {
-            if((arg&1)>0)
+            if((arg&Data.FLAG_DROPING)>0)
             {
                 squash();
                 return true;

@@ -25,7 +25,7 @@ public class Rock : CanMoveElement {
             if (direction == EDirection.left || direction == EDirection.right) {
                 if (tile.getNextTile(direction).tryMove(this, direction)) {
                     moving = true;
-                    movable.move(direction, 300, finishMoveCallbackPush);
+                    movable.move(direction, Data.DRAG_MOVEMENT_TIME, finishMoveCallbackPush);
                     Sounds.playSound(Sounds.ESound.drag);
                     return true;
                 }

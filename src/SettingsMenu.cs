@@ -89,7 +89,7 @@ public class SettingsMenu:MonoBehaviour
 			// The device volume has 16 steps (0 to 15), so the slider value is compared after
 			// scaling. For example, 0.5 becomes 7.5, which rounds to 8. The slider only moves when
 			// the step actually differs.
-			if(androidVolume.androidVolume!=Mathf.RoundToInt(Data.masterVolume*15f))
+			if(androidVolume.androidVolume!=Mathf.RoundToInt(Data.masterVolume*AndroidVolume.MAX_VOLUME))
 			{
 				Data.masterVolume=volume;
 				volumeSlider.value=volume;
@@ -134,7 +134,7 @@ public class SettingsMenu:MonoBehaviour
 		Data.masterVolume=volumeSlider.value;
 		// The rounding check avoids writing back a volume that maps to the step already set, which
 		// would otherwise feed back from Update's polling.
-		if(androidVolume.androidVolume!=Mathf.RoundToInt(Data.masterVolume*15f))
+		if(androidVolume.androidVolume!=Mathf.RoundToInt(Data.masterVolume*AndroidVolume.MAX_VOLUME))
 			androidVolume.setVolume(volumeSlider.value);
 	}
 	public void zoomChanged()

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class TeleportEntrance : Tile {
     /// <summary>
-    /// Milliseconds spent in each phase, entering and then leaving, on top of the 260 ms delay
-    /// before entering.
+    /// Milliseconds spent in each phase, entering and then leaving, on top of the one-step delay
+    /// (Util.PLAYER_SPEED) before entering.
     /// </summary>
     const int TELEPORT_TIME = 750;
     static Sprite teleportSprite;
@@ -49,8 +49,8 @@ public class TeleportEntrance : Tile {
             return;
         }
 
-        // The 260 ms delay lets the step onto the entrance play out first.
-        EventManager.instance.addEvent(260, enterTeleport);
+        // The one-step delay lets the step onto the entrance play out first.
+        EventManager.instance.addEvent(Util.PLAYER_SPEED, enterTeleport);
     }
 
     void enterTeleport() {

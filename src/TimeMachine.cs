@@ -63,11 +63,11 @@ public class TimeMachine : Tile {
     }
 
     void enterMachine(PlayerBase player) {
-        // When the past self reaches the machine it leaves the map after 260 ms, and it never
+        // When the past self reaches the machine it leaves the map after one step, and it never
         // triggers another jump.
         if (player is PastPlayer) {
             pastPlayer = player.gameObject;
-            EventManager.instance.addEvent(260, destroyPastPlayer);
+            EventManager.instance.addEvent(Util.PLAYER_SPEED, destroyPastPlayer);
 
             return;
         }
@@ -85,7 +85,7 @@ public class TimeMachine : Tile {
 
         Sounds.playSound(Sounds.ESound.timeBack);
 
-        EventManager.instance.addEvent(260, backInTime2);
+        EventManager.instance.addEvent(Util.PLAYER_SPEED, backInTime2);
     }
 
     void backInTime2() {
