@@ -13,6 +13,7 @@ public class Data {
 	public const int DRAG_MOVEMENT_TIME = 300;
 
 	public const int FLAG_DROPING = 1;
+	public const int MAX_MAP_DIAMONDS = 30;
 
 	private static float _masterVolume;
 	public static float masterVolume {
@@ -142,10 +143,9 @@ public class Data {
 	}
 
 	public static bool setMapDiamonds(int numMap, int numDiamonds, bool saveOnGoogle = false) {
-		// The cap reuses DROP_SIDES_DELAY, which is 30, as the most gems one map can hold.
-		if(numDiamonds > DROP_SIDES_DELAY) {
+		if(numDiamonds > MAX_MAP_DIAMONDS) {
 			Debug.LogWarning("No deberias poder de conseguir mas de 30 diamantes");
-			numDiamonds = DROP_SIDES_DELAY;
+			numDiamonds = MAX_MAP_DIAMONDS;
 		}
 
 		// Only an improvement is stored; equal or lower counts return false and leave the world
@@ -299,8 +299,8 @@ public class Data {
 		// Packs maps 1..126 (7 worlds of 18) into one character each, capped at 30.
 		for (int i = 1; i <= 126; i++) {
 			int diamonds = PlayerPrefs.GetInt("DIAMONDS_MAP_" + i);
-			if(diamonds > DROP_SIDES_DELAY) {
-				diamonds = DROP_SIDES_DELAY;
+			if(diamonds > MAX_MAP_DIAMONDS) {
+				diamonds = MAX_MAP_DIAMONDS;
 			}
 			s += Util.intToChar(diamonds);
 		}
@@ -315,8 +315,8 @@ public class Data {
 				break;
 			}
 			int diamonds = Util.charToInt(data[i - 1]);
-			if(diamonds > DROP_SIDES_DELAY) {
-				diamonds = DROP_SIDES_DELAY;
+			if(diamonds > MAX_MAP_DIAMONDS) {
+				diamonds = MAX_MAP_DIAMONDS;
 			}
 			// setMapDiamonds only raises counts, so loading a cloud save never lowers local
 			// progress.
