@@ -256,16 +256,16 @@ public class Controls : MonoBehaviour
                 foreach (KeyValuePair<string, Common.EDirection> pair in dicMovementAxis)
                 {
                     var axis = pair.Key;
-                    var raw = false;
+                    var negative = false;
 
                     if (pair.Key[0] == '-')
                     {
-                        raw = true;
+                        negative = true;
                         axis = axis.Substring(1);
                     }
                     // Axis values must pass half deflection, below -0.5 for the negative side and
                     // above 0.5 otherwise.
-                    if (raw ? Input.GetAxis(axis) < -0.5f : Input.GetAxis(axis) > 0.5f)
+                    if (negative ? Input.GetAxis(axis) < -0.5f : Input.GetAxis(axis) > 0.5f)
                     {
                         instance._direction = pair.Value;
                         instance.keyboardPressed();

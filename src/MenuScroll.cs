@@ -25,8 +25,8 @@ public class MenuScroll : MonoBehaviour {
         
         // Opens on the world of the last level played. With no saved level, (0-1)/18 is 0 in C#,
         // so the first world is shown.
-        var actualMap = (PlayerPrefs.GetInt("LAST_LEVEL_PLAYED") - 1) / 18;
-        _genericScroll.setNumMenu(actualMap);
+        var lastWorld = (PlayerPrefs.GetInt("LAST_LEVEL_PLAYED") - 1) / 18;
+        _genericScroll.setNumMenu(lastWorld);
 	}
 
     public void updateTabsDistance()

@@ -101,9 +101,9 @@ public class PlayerCamera:MonoBehaviour
             _touching&=Controls.instance.buttonsDown<=0;
             if(_touching)
             {
-                Vector2 v2=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 touchPos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 // Dragging moves the camera opposite to the finger so the world follows the touch.
-                Vector2 diff=_lastTouch-v2;
+                Vector2 diff=_lastTouch-touchPos;
                 targetPos+=(Vector3)diff;
             }
         }

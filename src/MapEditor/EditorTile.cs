@@ -40,7 +40,7 @@ namespace MapEditor
         private static Dictionary<char, char> dicIncSwitch;
         private Point pos;
 
-        private int lastTouchCount;
+        private int lastPressCount;
 
         private void Awake()
         {
@@ -137,10 +137,10 @@ namespace MapEditor
                 {
                     // pressing fires repeatedly while held, so comparing with pressCount limits
                     // cycling to one step per press.
-                    if (lastTouchCount
+                    if (lastPressCount
                         != EditorController.instance.pressCount)
                     {
-                        lastTouchCount
+                        lastPressCount
                             = EditorController.instance.pressCount;
                         if (dicIncSwitch == null)
                             dicIncSwitch
@@ -166,7 +166,7 @@ namespace MapEditor
                 }
                 // Also recorded after painting, so a tile painted as a switch does not cycle later
                 // in the same press.
-                lastTouchCount = EditorController.instance.pressCount;
+                lastPressCount = EditorController.instance.pressCount;
             }
             else if (isTeleport(type))
             {
