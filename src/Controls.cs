@@ -350,7 +350,7 @@ public class Controls : MonoBehaviour
     {
         // Scale grows with the aspect ratio; e.g. width/height 0.56 with size 1 gives 0.8 + 0.1 =
         // 0.9.
-        float localSize = 0.8f + (((float)Screen.width / (float)Screen.height) - 0.46f) * size;
+        float localSize = 0.8f + (((float)Screen.width / Screen.height) - 0.46f) * size;
         leftPad.transform.localScale = new Vector3(localSize, localSize, localSize);
         rightPad.transform.localScale = new Vector3(localSize, localSize, localSize);
     }

@@ -27,8 +27,7 @@ public class GameCameraScale : MonoBehaviour {
     private void setSettingsSize()
     {
         // Data.zoom 1 gives the smallest size (most zoomed in) and 0 the largest.
-        var size = Mathf.Sqrt((CAMERA_SCALE_MIN_ZOOM + (CAMERA_SCALE_MAX_ZOOM - CAMERA_SCALE_MIN_ZOOM) * (1 - Data.zoom)) * Screen.height / Screen.width);
-        Camera.main.orthographicSize = size;
+        Camera.main.orthographicSize = Mathf.Sqrt((CAMERA_SCALE_MIN_ZOOM + (CAMERA_SCALE_MAX_ZOOM - CAMERA_SCALE_MIN_ZOOM) * (1 - Data.zoom)) * Screen.height / Screen.width);
         checkZoomLimits();
     }
 

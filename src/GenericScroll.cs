@@ -64,7 +64,7 @@ public class GenericScroll : MonoBehaviour {
 	void Awake(){
 		//Ajustamos el ancho segun la resolucion
 		blockScroll = false;
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		float xAjust = scrollDontMoveRect.x / ratio;
 
 		// Shrinking x for wider screens and growing the width by twice that shift keeps the right

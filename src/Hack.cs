@@ -43,12 +43,11 @@ public class Hack : MonoBehaviour
 
     private void testAllLevels(int speed)
     {
-        var s = speed;
         // A negative argument means no speed was given, so the default of 100 is used.
-        if (s < 0)
-            s = 100;
+        if (speed < 0)
+            speed = 100;
 
-        TestMode.initTest(s);
+        TestMode.initTest(speed);
 
     }
 

@@ -46,9 +46,8 @@ public class Movable : MonoBehaviour
 
     public void move(EDirection direction, int totalTime, System.Action callBack)
     {
-        Tile tile = element.tile;
         _direction = direction;
-        from = tile.pos;
+        from = element.tile.pos;
         setDirection();
         _totalTime = totalTime;
         _callBack = callBack;

@@ -45,7 +45,7 @@ public class PlayerCamera:MonoBehaviour
         // Widens the limits by the on-screen pad width so the map edge can scroll out from under
         // the pads. The pad is 0.1333 of the screen height.
         float padScale=Controls.instance.leftPad.transform.localScale.x;
-        float padWidthRatio=0.13333334f/((float)Screen.width/(float)Screen.height);
+        float padWidthRatio=0.13333334f/((float)Screen.width/Screen.height);
         float screenWorldWidth=Camera.main.orthographicSize*2f*Screen.width/Screen.height;
         if(Data.controlType==0)
         {
@@ -101,7 +101,7 @@ public class PlayerCamera:MonoBehaviour
             _touching&=Controls.instance.buttonsDown<=0;
             if(_touching)
             {
-                Vector2 touchPos=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                Vector2 touchPos=Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 // Dragging moves the camera opposite to the finger so the world follows the touch.
                 Vector2 diff=_lastTouch-touchPos;
                 targetPos+=(Vector3)diff;
@@ -116,7 +116,7 @@ public class PlayerCamera:MonoBehaviour
             }
             if(_touching)
             {
-                _lastTouch=(Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                _lastTouch=Camera.main.ScreenToWorldPoint(Input.mousePosition);
             }
             targetPos=getCameraCenterPlayerPosition();
         }

@@ -135,14 +135,13 @@ public class PlayerEnemyIA : MonoBehaviour
 			if(logicMap[x + UtilTiled.dicDirectionX[d],
 			         	y + UtilTiled.dicDirectionY[d]] == num - 1)
 			{
-				EDirection dTemp = d;
-				directions.Add(dTemp);
+				directions.Add(d);
 				// Stops after MAX_DIRECTION_SAVE moves or on reaching the start cell, which also
 				// bounds the recursion depth.
 				if(directions.Count >= MAX_DIRECTION_SAVE || num - 1 == initNum) break;
 				backDirection(x + UtilTiled.dicDirectionX[d],
 				              y + UtilTiled.dicDirectionY[d], 
-				              num - 1, dTemp, ref directions);
+				              num - 1, d, ref directions);
 				break;
 			}
 		}

@@ -70,8 +70,7 @@ public class SaveReplay : MonoBehaviour
     public void addEvent(char e)
     {
         var waitTime = EventManager.instance.gameTime - lastEventTime;
-        var text = waitTime.ToString();
-        events += text;
+        events += waitTime.ToString();
 
         lastEventTime = EventManager.instance.gameTime;
         events += e;
