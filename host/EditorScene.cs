@@ -60,11 +60,8 @@ namespace Host
         /// </summary>
         static void addButton(string name, int slot, UnityAction action)
         {
-            GameObject go = new GameObject(name, typeof(RectTransform));
-            RectTransform rect = (RectTransform)go.transform;
-            rect.position = new Vector3(Screen.width - PANEL + SLOT / 2 + slot % 3 * SLOT, Screen.height - SLOT / 2 - slot / 3 * SLOT, 0);
-            rect.sizeDelta = new Vector2(SLOT - 4, SLOT - 4);
-            go.AddComponent<Button>().onClick.AddListener(action);
+            Ui.panel(name, null, Screen.width - PANEL + SLOT / 2 + slot % 3 * SLOT, Screen.height - SLOT / 2 - slot / 3 * SLOT, SLOT - 4, SLOT - 4)
+                .AddComponent<Button>().onClick.AddListener(action);
         }
     }
 }

@@ -153,23 +153,28 @@ namespace Host
         {
             Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
             int finger = nextFinger++;
-            for (int i = 0; i <= 10; i++)
-            {
-                Input.SetTouches(new Touch(finger, start + new Vector2(dx * i / 10, 0)));
-                frames(1);
-            }
-            touch();
-            frames(1);
+            gesture(i => new[] { new Touch(finger, start + new Vector2(dx * i / 10, 0)) });
         }
 
         static void pinch(float factor)
         {
             Vector2 c = new Vector2(Screen.width / 2f, Screen.height / 2f);
             int a = nextFinger++, b = nextFinger++;
-            for (int i = 0; i <= 10; i++)
+            gesture(i =>
             {
                 float d = 100 * (1 + (factor - 1) * i / 10);
-                Input.SetTouches(new Touch(a, c - new Vector2(d, 0)), new Touch(b, c + new Vector2(d, 0)));
+                return new[] { new Touch(a, c - new Vector2(d, 0)), new Touch(b, c + new Vector2(d, 0)) };
+            });
+        }
+
+        /// <summary>
+        /// Eleven frames of the fingers at steps 0..10, then every finger lifted but the held ones.
+        /// </summary>
+        static void gesture(Func<int, Touch[]> fingersAt)
+        {
+            for (int i = 0; i <= 10; i++)
+            {
+                Input.SetTouches(fingersAt(i));
                 frames(1);
             }
             touch();
@@ -241,26 +246,27 @@ namespace Host
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  camera: size {0:0.00} at ({1:0.00}, {2:0.00})",
                     Camera.main.orthographicSize, Camera.main.transform.position.x, Camera.main.transform.position.y));
             if (Engine.SceneName == "game" && Map.map != null)
-                for (int y = Map.map.GetLength(1) - 1; y >= 0; y--)
-                {
-                    sb.Append("  ");
-                    for (int x = 0; x < Map.map.GetLength(0); x++)
-                        sb.Append(letter(Map.map[x, y]));
-                    sb.AppendLine();
-                }
+                appendGrid(sb, Map.map, letter);
             if (Engine.SceneName == "editor" && MapEditor.EditorController.instance)
             {
-                GameObject[,] grid = MapEditor.EditorController.instance.editorGenerateMap.map;
                 sb.AppendLine("  gems: " + MapEditor.EditorController.instance.numDiamonds);
-                for (int y = grid.GetLength(1) - 1; y >= 0; y--)
-                {
-                    sb.Append("  ");
-                    for (int x = 0; x < grid.GetLength(0); x++)
-                        sb.Append(grid[x, y].GetComponent<MapEditor.EditorTile>().type);
-                    sb.AppendLine();
-                }
+                appendGrid(sb, MapEditor.EditorController.instance.editorGenerateMap.map, cell => cell.GetComponent<MapEditor.EditorTile>().type);
             }
             return sb.ToString();
+        }
+
+        /// <summary>
+        /// One line a row, top row first.
+        /// </summary>
+        static void appendGrid<T>(StringBuilder sb, T[,] grid, Func<T, char> cell)
+        {
+            for (int y = grid.GetLength(1) - 1; y >= 0; y--)
+            {
+                sb.Append("  ");
+                for (int x = 0; x < grid.GetLength(0); x++)
+                    sb.Append(cell(grid[x, y]));
+                sb.AppendLine();
+            }
         }
 
         static char letter(Tile t)

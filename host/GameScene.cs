@@ -32,8 +32,7 @@ namespace Host
             data.dynamiteBlack = Engine.CreatePrefab("dynamiteBlack", go => go.AddComponent<SpriteRenderer>());
             data.dynamiteParticles = Engine.CreatePrefab("dynamiteParticles", go => go.AddComponent<SpriteRenderer>());
 
-            GameObject canvas = Ui.panel("Canvas", null, 0, 0, Screen.width, Screen.height);
-            canvas.AddComponent<Canvas>();
+            GameObject canvas = Ui.canvas(null);
 
             Controls controls = Ui.add<Controls>("Controls");
             controls.leftPadTogether = pad("leftPadTogether", canvas.transform, 130, 130);

@@ -22,7 +22,7 @@ namespace Host
         {
             SettingsMenu menu = root.AddComponent<SettingsMenu>();
             root.AddComponent<AndroidVolume>();
-            Transform c = Ui.canvas(root).transform;
+            Transform c = Ui.canvas(root.transform).transform;
             menu.volumeSlider = Ui.slider("volumeSlider", c, menu.volumeChanged, 640, 560);
             menu.zoomSlider = Ui.slider("zoomSlider", c, menu.zoomChanged, 640, 480);
             menu.sizeSlider = Ui.slider("sizeSlider", c, menu.sizeChanged, 640, 400);
@@ -42,7 +42,7 @@ namespace Host
         {
             KeysMenuController menu = root.AddComponent<KeysMenuController>();
             root.AddComponent<KeysController>();
-            Transform c = Ui.canvas(root).transform;
+            Transform c = Ui.canvas(root.transform).transform;
             menu.buttonsText = new Text[KeysMenuController.NUM_BUTTONS];
             for (int i = 0; i < KeysMenuController.NUM_BUTTONS; i++)
             {
@@ -59,7 +59,7 @@ namespace Host
         static void exitMenu(GameObject root)
         {
             ExitMenu menu = root.AddComponent<ExitMenu>();
-            Transform c = Ui.canvas(root).transform;
+            Transform c = Ui.canvas(root.transform).transform;
             Ui.text("exitQuestion", c, "Exit?", 640, 420);
             Ui.button("cancelButton", c, menu.cancelClick, "Cancel", 540, 300);
             Ui.button("exitButton", c, menu.exitClick, "Exit", 740, 300);
@@ -68,7 +68,7 @@ namespace Host
         static void restartMenu(GameObject root)
         {
             RestartMenu menu = root.AddComponent<RestartMenu>();
-            Transform c = Ui.canvas(root).transform;
+            Transform c = Ui.canvas(root.transform).transform;
             Image background = Ui.panel("restartBackground", c, 640, 360, 1280, 720).AddComponent<Image>();
             background.color = new Color(0, 0, 0, 0.6f);
             Button button = Ui.button("restartButton", c, menu.restartButton, "Restart", 640, 360);
@@ -78,7 +78,7 @@ namespace Host
         static void hackKeyboard(GameObject root)
         {
             GameHackKeyboard keyboard = root.AddComponent<GameHackKeyboard>();
-            Transform c = Ui.canvas(root).transform;
+            Transform c = Ui.canvas(root.transform).transform;
             Ui.button("hackKeyboardButton", c, keyboard.buttonOpenKeyboard, "Keyboard", 60, 600, 60);
         }
     }

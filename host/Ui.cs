@@ -31,9 +31,9 @@ namespace Host
             return go;
         }
 
-        public static GameObject canvas(GameObject root)
+        public static GameObject canvas(Transform parent)
         {
-            GameObject c = panel("Canvas", root.transform, 0, 0, Screen.width, Screen.height);
+            GameObject c = panel("Canvas", parent, 0, 0, Screen.width, Screen.height);
             c.AddComponent<Canvas>();
             return c;
         }
